@@ -88,13 +88,14 @@ public class GameOverMenu : MonoBehaviour
     /// </summary>
     public void NextMatch()
     {
-        // Advances the stored match index by one and saves it immediately, before GameStart is
-        // raised, so handlers read the new value.
+        // Advances the stored match index by one and saves it immediately, before the game scene
+        // loads again, so the new match reads the new value and starts its counts from zero.
         int index = PlayerPrefs.GetInt(Const.ACTIVE_MATCH_INDEX, 0);
         index = index + 1;
         PlayerPrefs.SetInt(Const.ACTIVE_MATCH_INDEX, index);
         PlayerPrefs.Save();
-        SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.GameStart);
+        SingleTon<DataController>.Instance.SetActiveMatchIndex(index);
+        SceneManager.LoadScene(Const.GAMESCENE);
     }
 
     public void ShowLeaderBoard()

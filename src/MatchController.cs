@@ -129,7 +129,7 @@ public class MatchController : MonoBehaviour
 
     void InitMatch()
     {
-        if (dC.GetActiveMatchType() == VGAMETYPE.CHALLENGES)
+        if (dC.GetActiveMatchType() == MATCH_TYPE.CHALLENGES)
         {
             activeMatch = dC.GetMatchData(matchIndex);
 
@@ -193,7 +193,7 @@ public class MatchController : MonoBehaviour
         SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.GameStart, matchIndex);
         SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.MatchStateChange, PLAYSTATE.READY);
 
-        if (dC.GetActiveMatchType() == VGAMETYPE.CHALLENGES)
+        if (dC.GetActiveMatchType() == MATCH_TYPE.CHALLENGES)
         {
             // Reported ids are 1-based, so match id 0 is sent as "1".
             SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.TrackPlayerProgression, GAProgressionStatus.Start, "Challenge", (dC.GetActiveMatch().id + 1).ToString());
@@ -425,7 +425,7 @@ public class MatchController : MonoBehaviour
     {
         ballsPlayed++;
 
-        if (dC.GetActiveMatchType() == VGAMETYPE.CHALLENGES)
+        if (dC.GetActiveMatchType() == MATCH_TYPE.CHALLENGES)
         {
             ballsRemaining--;
         }
@@ -536,7 +536,7 @@ public class MatchController : MonoBehaviour
     /// </summary>
     bool CheckGameStatus()
     {
-        if (dC.GetActiveMatchType() == VGAMETYPE.CHALLENGES)
+        if (dC.GetActiveMatchType() == MATCH_TYPE.CHALLENGES)
         {
             return GetChallengeTypeMatchCheckStatus();
         }
@@ -657,7 +657,7 @@ public class MatchController : MonoBehaviour
     void GameLose()
     {
         SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.ReadyToHit, false);
-        if (dC.GetActiveMatchType() == VGAMETYPE.CHALLENGES)
+        if (dC.GetActiveMatchType() == MATCH_TYPE.CHALLENGES)
         {
             ChallengeGameEnd();
         }

@@ -124,7 +124,7 @@ namespace com.cyvalio.utils
 		}
 		#endregion
 
-		private void onDestroy()
+		private void OnDestroy()
 		{
 			m_interstitial.OnAdLoaded -= HandleOnAdLoaded;
 			m_interstitial.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
