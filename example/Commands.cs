@@ -67,6 +67,7 @@ public static class Commands
                 Host.Frame();
                 break;
             case "show":
+                Host.Frame();
                 Show(words.Length > 1 ? words[1] : null);
                 break;
             default:
@@ -81,7 +82,7 @@ public static class Commands
     }
 
     /// <summary>
-    /// What a player would see and hear now; with a text, only the lines that hold it.
+    /// What a player would see and hear as the frame is drawn; with a text, only the lines that hold it.
     /// </summary>
     static void Show(string filter)
     {
