@@ -63,11 +63,9 @@ namespace UnityEngine
         public Collision(GameObject other)
         {
             gameObject = other;
-            collider = other.GetComponent<Collider>();
         }
 
         public GameObject gameObject { get; }
-        public Collider collider { get; }
     }
 
     public class Camera : Behaviour

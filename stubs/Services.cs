@@ -10,7 +10,6 @@ namespace GameAnalyticsSDK
 {
     public enum GAProgressionStatus
     {
-        Undefined,
         Start,
         Complete,
         Fail
@@ -18,9 +17,7 @@ namespace GameAnalyticsSDK
 
     public enum GAResourceFlowType
     {
-        Undefined,
-        Source,
-        Sink
+        Source
     }
 
     public static class GameAnalytics

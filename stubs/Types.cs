@@ -114,10 +114,9 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime;
         public static float fixedDeltaTime = 0.02f;
-        internal static double clock;
 
         /// <summary>Scaled seconds since the start.</summary>
-        public static float time => (float)clock;
+        internal static double clock;
     }
 
     public enum TouchPhase
