@@ -75,9 +75,10 @@ public static class Commands
         }
     }
 
-    // The N-th active object of that name.
+    // The N-th active object of that name, once a new scene's objects have started.
     static GameObject Find(string name, int n = 1)
     {
+        Host.RunStarts();
         return Host.Find(name, n - 1) ?? throw new ArgumentException("no active " + name);
     }
 

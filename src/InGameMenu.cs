@@ -29,8 +29,7 @@ public class InGameMenu : MonoBehaviour
     GameObject endlessEndScreen;
 
     /// <summary>
-    /// Never assigned in this class, so the pre-game message is built from these defaults until
-    /// something else sets them.
+    /// Set from the challenge in GameStartEvent; endless mode keeps these defaults.
     /// </summary>
     private int target_score = 0;
     private int balls_inhand;
@@ -248,6 +247,12 @@ public class InGameMenu : MonoBehaviour
     {
         int matchIndex = (int)args[0];
         activeMatch = SingleTon<DataController>.Instance.GetMatchData(matchIndex);
+        if (SingleTon<DataController>.Instance.GetActiveMatchType() == MATCH_TYPE.CHALLENGES)
+        {
+            target_score = activeMatch.target_score;
+            need4s = activeMatch.need_4;
+            need6s = activeMatch.need_6;
+        }
         // A one-second delay before READY gives the intro animation time to play.
         StartCoroutine(MoveToReady());
     }

@@ -33,11 +33,10 @@ public class PopupChallengeDetails : MonoBehaviour
         messageText.text = tempMsg;
         indexText.text = string.Empty + (value + 1);
         rewardCoins.text = SingleTon<DataController>.Instance.GetRewardValueForMatch(value);
-        // The bails are only turned on, never off, so those left active by an earlier match stay
-        // lit. A star count above bails.Length throws.
-        for(int i =0; i < progressData.stars;i++)
+        // One bail lit per star, the rest turned off.
+        for(int i =0; i < bails.Length;i++)
         {
-            bails[i].SetActive(true);
+            bails[i].SetActive(i < progressData.stars);
         }
     }
 

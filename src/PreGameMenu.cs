@@ -14,12 +14,11 @@ public class PreGameMenu : MonoBehaviour
     TextMeshProUGUI message;
 
     /// <summary>
-    /// br and wk are accepted, but only ts and the boundary counts appear in the targets. The
-    /// message passes ts and br into challengeDetailMessage.
+    /// wk is accepted but not shown. The message passes br, the balls, into challengeDetailMessage.
     /// </summary>
     public void UpdateMessage(int ts, int br, int wk, int r4s, int r6s)
     {
-        message.text = string.Format(Const.challengeDetailMessage, ts, br);
+        message.text = string.Format(Const.challengeDetailMessage, br);
         target1.text = "Chase target of " + ts + " runs";
         target2.text = "Hit " + r4s + " boundries and " + r6s + " sixes";
     }

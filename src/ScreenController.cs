@@ -64,6 +64,7 @@ public class ScreenController : MonoBehaviour
         if (moveToChallenges)
         {
             currentMenuScreen = MENUSCREENS.CHALLENGES;
+            SingleTon<DataController>.Instance.SetActiveMatchType(MATCH_TYPE.CHALLENGES);
             animator.SetTrigger("ShowChallenges");
             SingleTon<DataController>.Instance.MoveToChallenges(false);
         }

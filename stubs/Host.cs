@@ -426,7 +426,7 @@ namespace UnityEngine
             if (!routines.Contains(r)) routines.Add(r);
         }
 
-        static void RunStarts()
+        public static void RunStarts()
         {
             for (bool any = true; any;)
             {

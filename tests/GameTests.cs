@@ -18,11 +18,13 @@ public class GameTests : Play
         Data.AddCoins(100);
         Data.PurchaseOrSelectStoreItem(STORE_CATEGORY.HELMET, 1);
         PlayerPrefs.SetInt(Const.TUTORIAL_SHOWN, 1);
+        Data.SetMatchSaveData(0, true, true, false, 3);
         Start();
-        Run("call ScreenController OnButtonClick 0", "click Challenge(Clone)", "call ScreenController StartGame", "wait 0.1");
-        Assert.Equal("6", Text("RunsNeeded"));
+        Run("call ScreenController OnButtonClick 0", "click Challenge(Clone) 2", "call ScreenController StartGame", "wait 0.1");
+        Assert.Equal("10", Text("RunsNeeded"));
         Assert.Equal("6", Text("BallsLeft"));
-        Assert.NotEqual(string.Empty, Text("PreGameMessage"));
+        Assert.Equal("Chase target of 10 runs", Text("Target1"));
+        Assert.Equal("Reach the target in 6 balls", Text("PreGameMessage"));
         Assert.Equal("Materials/HELMET/1", Material("IdleHelmet"));
         Assert.Equal("Audio/CrowdBackground", Music.clip.name);
         Assert.Contains("SetTrigger Intro", Animated("InGameMenu"));
@@ -181,7 +183,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void AfterAMatchRestartGoToTheMenuOrToTheChallenges()
+    public void AfterAMatchRestartGoToTheMenuOrToTheChallengesWhichPlayAsChallenges()
     {
         Challenge(1);
         Run("hit Stump1", "wait 2.1", "click ReviveCancel", "wait 3.6", "call GameOverMenu GameRestart", "wait 2.1");
@@ -194,6 +196,12 @@ public class GameTests : Play
         Assert.False(Data.ShouldMoveToChallenges());
         Run("call ScreenController StartGame", "wait 0.1", "call GameOverMenu GotoMenu", "wait 0.1");
         Assert.Contains("ShowMainMenu", Animated("ScreenController"));
+
+        Run("call ScreenController OnButtonClick 2", "call ScreenController StartEndlessMode", "wait 2.1", "hit Stump1", "wait 2.1", "click ReviveCancel", "wait 3.2");
+        Run("call GameOverMenu GotoChallenges", "click Challenge(Clone)");
+        Assert.Equal("1", Text("ChallengeNumber"));
+        Run("call ScreenController StartGame", "wait 0.1");
+        Assert.Equal("6", Text("RunsNeeded"));
     }
 
     [Fact]

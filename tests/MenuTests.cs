@@ -63,6 +63,7 @@ public class MenuTests : Play
 
         Run("click Challenge(Clone) 3");
         Assert.Equal("Reach the target in 6 balls with 2 wickets", Text("ChallengeMessage"));
+        Assert.Null(Find("Bail1"));
         Run("key escape");
         Assert.Null(Find("ChallengePP"));
     }
