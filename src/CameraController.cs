@@ -120,8 +120,9 @@ public class CameraController : MonoBehaviour {
 		followCamState = CAMERA_FOLLOW_STATE.SHAKE;
 		shake = 0.2f;
 		// All three timers start together, so each delay counts from this call: shake for 0.2 s,
-		// zoom out until 2 s, zoom in until 4 s, then follow. Coroutines from an earlier play are
-		// not stopped, so a new play within 4 s can have its state overwritten by stale timers.
+		// zoom out until 2 s, zoom in until 4 s, then follow. Timers left from an earlier play are
+		// stopped first.
+		StopAllCoroutines();
 		StartCoroutine(FollowStateChange(CAMERA_FOLLOW_STATE.ZOOMOUT, 0.2f));
 		StartCoroutine(FollowStateChange(CAMERA_FOLLOW_STATE.ZOOMIN, 2f));
 		StartCoroutine(FollowStateChange(CAMERA_FOLLOW_STATE.FOLLOWFAST, 4f));

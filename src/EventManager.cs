@@ -39,7 +39,7 @@ public class EventManager : SingleTon<EventManager>
         GameGainedFocus = 2002,
         GameApplicationPause = 2010,
         GameApplicationUnPause = 2011,
-        GameApplicationQuitting = 2050,
+        GameApplicationQuitting = 2003,
 
         GameUnPaused = 2012,
         GamePaused = 2013,
@@ -82,10 +82,6 @@ public class EventManager : SingleTon<EventManager>
         GameResume = 2048,
         GameEnd = 2049,
 
-        /// <summary>
-        /// Same value as GameApplicationQuitting, so listeners registered under either name receive
-        /// triggers of both.
-        /// </summary>
         TrackInApp = 2050,
         TrackSourceEvent = 2051,
         TrackSinkeEvent = 2052,

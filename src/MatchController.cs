@@ -110,6 +110,7 @@ public class MatchController : MonoBehaviour
         SingleTon<EventManager>.Instance.DeRegisterEvent(EventManager.eGameEvents.GameUIReviveSuccess, ReviveSuccess);
         SingleTon<EventManager>.Instance.DeRegisterEvent(EventManager.eGameEvents.GamePause, OnPause);
         SingleTon<EventManager>.Instance.DeRegisterEvent(EventManager.eGameEvents.GameResume, OnResume);
+        SingleTon<EventManager>.Instance.DeRegisterEvent(EventManager.eGameEvents.SimulationBatHit, HitTriggered);
         SingleTon<EventManager>.Instance.DeRegisterEvent(EventManager.eGameEvents.GiveReward, RewardAdCompleted);
     }
 
@@ -163,6 +164,7 @@ public class MatchController : MonoBehaviour
             ballsRemaining = activeMatch.total_balls;
             currentMatchScore = 0;
             currentBallScore = 0;
+            ballsPlayed = 0;
             lostWicket = false;
             bonusWon = false;
             // Argument order is flag, ball score, match score, balls remaining, balls played,
@@ -178,6 +180,9 @@ public class MatchController : MonoBehaviour
             ballsRemaining = 1;
             currentMatchScore = 0;
             currentBallScore = 0;
+            ballsPlayed = 0;
+            total4s = 0;
+            total6s = 0;
             lostWicket = false;
             bonusWon = false;
             matchIndex = -1;

@@ -178,9 +178,9 @@ public class ScreenController : MonoBehaviour
         if (storeCoinsText != null)
         {
             storeCoinsText.text = SingleTon<DataController>.Instance.GetCoinsString();
-            // The main-menu coin text is updated only inside this branch, and it is not
-            // null-checked.
-            mainmenuCoinsText.text = SingleTon<DataController>.Instance.GetCoinsString();
+            // The main-menu coin text is updated only inside this branch.
+            if (mainmenuCoinsText != null)
+                mainmenuCoinsText.text = SingleTon<DataController>.Instance.GetCoinsString();
         }
         else
         {

@@ -192,6 +192,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 
+        public void StopAllCoroutines() => Host.StopCoroutines(this);
+
         internal override Component Copy()
         {
             MonoBehaviour copy = (MonoBehaviour)base.Copy();

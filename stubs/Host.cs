@@ -104,6 +104,7 @@ namespace UnityEngine
             Broadcast("Update");
             foreach (Routine r in routines.ToArray())
             {
+                if (!routines.Contains(r)) continue;
                 if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
                 else if (r.frame < frame && Time.clock + 1e-6 >= r.until) Step(r);
             }
@@ -411,6 +412,8 @@ namespace UnityEngine
             Step(new Routine { owner = owner, body = body });
             return new Coroutine();
         }
+
+        internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
 
         static void Step(Routine r)
         {
