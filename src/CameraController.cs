@@ -87,9 +87,6 @@ public class CameraController : MonoBehaviour {
 	void IntroEnd()
 	{
 		SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.MatchStateChange, PLAYSTATE.INTROEND); 
-		transform.position = transform.position;
-		transform.rotation = transform.rotation;
-
 	}
 	
 	void CutsceneEnd()

@@ -38,24 +38,20 @@ public class CustomSkinLoader : MonoBehaviour
         if (helmetmaterial != null)
         {
             helmet.GetComponent<Renderer>().material = helmetmaterial;
-            helmet.GetComponent<Renderer>().material = helmetmaterial;
         }
 
         if (clothmaterial != null)
         {
-            player.GetComponent<Renderer>().material = clothmaterial;
             player.GetComponent<Renderer>().material = clothmaterial;
         }
 
         if (batmaterial != null)
         {
             bat.GetComponent<Renderer>().material = batmaterial;
-            bat.GetComponent<Renderer>().material = batmaterial;
         }
 
         if (gardmaterial != null)
         {
-            protections.GetComponent<Renderer>().material = gardmaterial;
             protections.GetComponent<Renderer>().material = gardmaterial;
         }
     }
