@@ -656,8 +656,8 @@ public class MatchController : MonoBehaviour
         SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.GameEnd, true, !lostWicket, bonusWon, currentMatchScore, total4s, total6s, newScore, stars);
 
         SingleTon<EventManager>.Instance.TriggerEvent(EventManager.eGameEvents.TrackPlayerProgression, GAProgressionStatus.Complete, "Challenge", (matchIndex + 1).ToString());
-    #endregion GameWin
     }
+    #endregion GameWin
 
     void GameLose()
     {
